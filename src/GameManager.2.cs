@@ -304,8 +304,8 @@ public class GameManager : MonoBehaviour {
                 }
             }
 
-            // && binds tighter than ||, so the cap releases the road even without a release event.
-            if(Input.GetMouseButtonUp(0) && currentRoad != null || length >= 10f)
+            // The cap releases the road even while still held; either release needs a road.
+            if((Input.GetMouseButtonUp(0) || length >= 10f) && currentRoad != null)
             {
                 roadSpeed = originalRoadspeed;
                 roadAudio.Stop();
@@ -752,6 +752,11 @@ public class GameManager : MonoBehaviour {
         else
         {
             Gameoverui.transform.Find("retry").gameObject.SetActive(false);
+        }
+
+        if(GameEvent.OnGameOver != null)
+        {
+            GameEvent.OnGameOver(this, EventArgs.Empty);
         }
     }
 

@@ -528,6 +528,11 @@ public class gameManager : MonoBehaviour
 
         // The game-over screen appears a second later, after the crash has played.
         StartCoroutine(WaitForFail());
+
+        if (GameEvent.OnGameOver != null)
+        {
+            GameEvent.OnGameOver(this, EventArgs.Empty);
+        }
     }
 
     private IEnumerator WaitForFail()
