@@ -124,7 +124,7 @@ public static partial class Program
         GameManager gm = Make("GameManager").AddComponent<GameManager>();
         gm.gameObject.AddComponent<AudioSource>();
         gm.releaseSound = Clip("release");
-        gm.roadSpeed = 6;
+        gm.roadSpeed = 3;
         gm.roadPitchRatio = 0.5f;
 
         GameObject start = Pillar("Start Pillar", isStart: true);

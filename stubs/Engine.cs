@@ -23,7 +23,7 @@ namespace UnityEngine
         /// <summary>Empties the world and the services' state, for a new run in the same process.</summary>
         public static void Reset()
         {
-            objects.Clear();
+            foreach (GameObject g in objects.ToList()) Remove(g);
             destroyQueue.Clear();
             coroutines.Clear();
             iTween.tweens.Clear();
@@ -38,6 +38,8 @@ namespace UnityEngine
             sceneName = "";
             IronSource.Reset();
             Facebook.Unity.FB.IsInitialized = false;
+            Facebook.Unity.FB.activations = 0;
+            GameAnalyticsSDK.GameAnalytics.initialized = false;
             GameAnalyticsSDK.GameAnalytics.events.Clear();
             MoreMountains.NiceVibrations.MMVibrationManager.haptics.Clear();
         }
@@ -78,7 +80,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
-            Time.time += Time.deltaTime;
+            Time.time = frameCount * Time.deltaTime;
             Input.NextFrame();
             foreach (MonoBehaviour b in Live())
             {

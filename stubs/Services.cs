@@ -31,7 +31,6 @@ namespace Facebook.Unity
     {
         public static bool IsInitialized;
         public static int activations;
-        public static readonly List<string> appEvents = new List<string>();
 
         public static void Init(InitDelegate onInitComplete)
         {
@@ -40,7 +39,7 @@ namespace Facebook.Unity
         }
 
         public static void ActivateApp() { activations++; }
-        public static void LogAppEvent(string logEvent) { appEvents.Add(logEvent); }
+        public static void LogAppEvent(string logEvent) { }
     }
 }
 
