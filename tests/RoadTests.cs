@@ -169,39 +169,37 @@ public class RoadTests : Play
         Assert.Contains(true, Enumerable.Range(0, 200).Select(i => (bool)moving.Invoke(Gm, null)));
     }
 
-    [Fact]
-    public void MovingPillarStopsWhenThePlayerHolds()
+    // Boots level 35 until the first target pillar is one that the roll turned on.
+    static Transform TargetThat(Func<GameObject, bool> rolled)
     {
-        for (int i = 0; i < 100 && !(Gm && Gm.targetPillar.GetComponent<MovingPillar>().isMoving); i++)
+        for (int i = 0; i < 100; i++)
         {
             Boot("Game", "level=35");
             Run("wait 0.05");
+            if (rolled(Gm.targetPillar)) break;
         }
-        Transform target = Gm.targetPillar.transform;
-        Vector3 start = target.position;
         Run("wait 1");
-        Assert.NotEqual(start.x, target.position.x);
-        Run("hold 0.1");
-        Vector3 stopped = target.position;
-        Run("wait 0.5");
-        Assert.Equal(stopped.x, target.position.x);
+        return Gm.targetPillar.transform;
     }
 
     [Fact]
-    public void GrowingPillarStopsWhenThePlayerHolds()
+    public void MovingAndGrowingPillarsStopWhenThePlayerHolds()
     {
-        for (int i = 0; i < 100 && !(Gm && Gm.targetPillar.GetComponent<IncreasingPillar>().isIncresing); i++)
-        {
-            Boot("Game", "level=35");
-            Run("wait 0.05");
-        }
-        Transform target = Gm.targetPillar.transform;
-        Run("wait 1");
-        Assert.NotEqual(1, target.localScale.x);
+        Transform moving = TargetThat(p => p.GetComponent<MovingPillar>().isMoving);
+        float x = moving.position.x;
+        Run("wait 0.2");
+        Assert.NotEqual(x, moving.position.x);
         Run("hold 0.1");
-        float stopped = target.localScale.x;
+        x = moving.position.x;
         Run("wait 0.5");
-        Assert.Equal(stopped, target.localScale.x);
+        Assert.Equal(x, moving.position.x);
+
+        Transform growing = TargetThat(p => p.GetComponent<IncreasingPillar>().isIncresing);
+        Assert.NotEqual(1, growing.localScale.x);
+        Run("hold 0.1");
+        float width = growing.localScale.x;
+        Run("wait 0.5");
+        Assert.Equal(width, growing.localScale.x);
     }
 
     [Fact]
