@@ -50,8 +50,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;

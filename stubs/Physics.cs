@@ -56,14 +56,12 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
     }
 
     public struct RaycastHit
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
         public Transform transform { get { return collider.transform; } }
     }
 
@@ -134,8 +132,8 @@ namespace UnityEngine
                     {
                         nowContacts.Add((own, b));
                         if (contacts.Contains((own, b))) continue;
-                        events.Add(() => b.gameObject.Send("OnCollisionEnter", new Collision { gameObject = rb.gameObject, collider = own }));
-                        events.Add(() => rb.gameObject.Send("OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b }));
+                        events.Add(() => b.gameObject.Send("OnCollisionEnter", new Collision { gameObject = rb.gameObject }));
+                        events.Add(() => rb.gameObject.Send("OnCollisionEnter", new Collision { gameObject = b.gameObject }));
                     }
                 }
                 foreach (BoxCollider b in boxes.Where(b => b.isTrigger && b.gameObject != rb.gameObject))
@@ -172,7 +170,7 @@ namespace UnityEngine
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
                 if (near <= far && near < hitInfo.distance)
-                    hitInfo = new RaycastHit { collider = b, distance = near, point = origin + d * near };
+                    hitInfo = new RaycastHit { collider = b, distance = near };
             }
             return hitInfo.collider != null;
         }

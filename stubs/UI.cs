@@ -56,9 +56,7 @@ namespace UnityEngine.Playables
     {
         public double time;
         public DirectorUpdateMode timeUpdateMode = DirectorUpdateMode.GameTime;
-        public int evaluations;
-
-        public void Evaluate() { evaluations++; }
+        public void Evaluate() { }
     }
 }
 

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class iTween
 {
-    public enum EaseType { linear, easeInQuint, easeInBounce, easeInBack, easeOutBack }
+    public enum EaseType { easeInQuint, easeInBounce, easeInBack, easeOutBack }
 
     internal static readonly List<iTween> tweens = new List<iTween>();
     GameObject target;
