@@ -214,7 +214,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag { get { return gameObject.tag; } }
 
         public bool CompareTag(string t) { return gameObject.CompareTag(t); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
@@ -331,11 +331,7 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } }
 
         /// <summary>The world scale, with rotations left out.</summary>
         public Vector3 lossyScale
