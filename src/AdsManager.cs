@@ -47,7 +47,8 @@ public class AdsManager : MonoBehaviour
 
     void OnEnable()
     {
-
+        // A duplicate is being destroyed, so it must not subscribe to the static events.
+        if (instance != this) return;
 
         // Rewarded results arrive through these events, not as return values, so the callback
         // given to ShowRewarded is settled here.
@@ -111,6 +112,8 @@ public class AdsManager : MonoBehaviour
 
     void InterstitialAdLoadFailedEvent(IronSourceError error)
     {
+        // Lets the next ShowInterstitial request a load again.
+        calledToLoaded = false;
     }
     void InterstitialAdShowSucceededEvent()
     {

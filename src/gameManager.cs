@@ -266,7 +266,8 @@ public class gameManager : MonoBehaviour
         prevHighet = hight;
 
         // Fraction of the previous turn's peak: 150 against 300 gives 0.5.
-        bar.fillAmount = ( (float)hight / (float)prevTurnHighestPoint);
+        // Empty on the first turn, when there is no peak yet.
+        bar.fillAmount = prevTurnHighestPoint > 0 ? ( (float)hight / (float)prevTurnHighestPoint) : 0;
 
         // Pins the indicator to the fill edge by anchoring both ends at the fill fraction and
         // zeroing its offset.
@@ -278,15 +279,16 @@ public class gameManager : MonoBehaviour
 
     private void CheckForLoop()
     {
-        // A flip counts only after z reaches 180 and then returns to 0.
-        if (Math.Abs(currentPlayer.transform.localEulerAngles.z - 180) < 0.001)
+        // A flip counts only after z comes near 180 and then back near 0 or 360; physics turns
+        // by steps and leaves drift, so each is matched within 10 degrees.
+        if (Math.Abs(currentPlayer.transform.localEulerAngles.z - 180) < 10)
         {
             inLoop = true;
         }
 
         if (inLoop)
         {
-            if (Math.Abs(currentPlayer.transform.localEulerAngles.z) < 0.001)
+            if (Math.Abs(currentPlayer.transform.localEulerAngles.z - 180) > 170)
             {
                 inLoop = false;
 

@@ -94,6 +94,8 @@ public class IronSource
     bool interstitialReady;
     /// <summary>Set by a test only: the next rewarded video fails to show.</summary>
     public bool failNextRewarded;
+    /// <summary>Set by a test only: interstitial loads fail, as they would offline.</summary>
+    public bool offline;
 
     internal static void Reset()
     {
@@ -110,6 +112,11 @@ public class IronSource
     public void loadInterstitial()
     {
         interstitialLoads++;
+        if (offline)
+        {
+            if (IronSourceEvents.onInterstitialAdLoadFailedEvent != null) IronSourceEvents.onInterstitialAdLoadFailedEvent(new IronSourceError());
+            return;
+        }
         interstitialReady = true;
         if (IronSourceEvents.onInterstitialAdReadyEvent != null) IronSourceEvents.onInterstitialAdReadyEvent();
     }

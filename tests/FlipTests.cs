@@ -42,10 +42,13 @@ public class FlipTests : Play
         Assert.Equal(12, gm.currentForce);
     }
 
-    [Fact]
-    public void FullFlipCountsACombo()
+    [Theory]
+    [InlineData(0f)]
+    [InlineData(-0.01f)]
+    public void FullFlipCountsACombo(float drift)
     {
         Launch();
+        gm.player2.transform.rotation = Quaternion.Euler(0, 0, drift);
         Run("hold 0.785");
         Assert.True(Shows("text Combo: X1"));
         Assert.NotNull(gm.player2.transform.Find("SpinEffect(Clone)"));

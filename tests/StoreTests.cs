@@ -29,6 +29,10 @@ public class StoreTests : Play
         IronSource.Agent.failNextRewarded = true;
         Run("Watch Ad Car");
         Assert.Null(EconomyManager.instance.storeUsedItem);
+        // A scene that holds an AdsManager, loaded again, makes a duplicate that is destroyed.
+        Engine.Build(() => new GameObject("AdsManager").AddComponent<AdsManager>());
+        Run("Watch Ad Car");
+        Assert.Equal("Blue car", EconomyManager.instance.storeUsedItem.name);
     }
 
     [Fact]
@@ -54,6 +58,11 @@ public class StoreTests : Play
         Assert.True(AdsManager.instance.ShowInterstitial());
         Assert.False(AdsManager.instance.ShowInterstitial());
         Assert.Equal(2, IronSource.Agent.interstitialLoads);
+        Assert.True(AdsManager.instance.ShowInterstitial());
+        IronSource.Agent.offline = true;
+        Assert.False(AdsManager.instance.ShowInterstitial());
+        IronSource.Agent.offline = false;
+        Assert.False(AdsManager.instance.ShowInterstitial());
         Assert.True(AdsManager.instance.ShowInterstitial());
         IronSource.Agent.appKey = null;
         bool? rewarded = null;
