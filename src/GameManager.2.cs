@@ -110,7 +110,7 @@ public class GameManager : MonoBehaviour {
     };
 
 
-    #region shreksharks
+    #region Road
     [System.NonSerialized] public Transform currentRoad;
 	[System.NonSerialized] public bool Spawned;
     private float length;
