@@ -771,7 +771,7 @@ public class GameManager : MonoBehaviour {
             bool showRes = AdsManager.instance.ShowInterstitial();
             if(showRes)
             {
-                BetweenLevelsScript.store.waitBetweenAdsCount = randomObject.Next(2,4);
+                BetweenLevelsScript.store.waitBetweenAdsCount = nextWaitBetweenAds();
             }
         }
         else
@@ -789,7 +789,7 @@ public class GameManager : MonoBehaviour {
             bool showRes = AdsManager.instance.ShowInterstitial();
             if(showRes)
             {
-                BetweenLevelsScript.store.waitBetweenAdsCount = randomObject.Next(2,4);
+                BetweenLevelsScript.store.waitBetweenAdsCount = nextWaitBetweenAds();
             }
         }
         else
