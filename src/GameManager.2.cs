@@ -285,7 +285,7 @@ public class GameManager : MonoBehaviour {
                 tutorial.SetActive(false);
                 // The road starts standing upright (z 90) facing the current pillar's parent
                 // heading; check later tips it down.
-                currentRoad = Instantiate(SpawnObject, currentPillar.GetComponent<PillarScript>().SpawnPos.position,Quaternion.Euler(0,currentPillar.transform.parent.transform.eulerAngles.y,90));
+                currentRoad = Instantiate(SpawnObject, currentPillar.GetComponent<PillarScript>().SpawnPos.position,Quaternion.Euler(0,currentPillar.transform.parent.eulerAngles.y,90));
                 length = 0;
                 
                 roadAudio = currentRoad.GetComponent<AudioSource>();
@@ -299,7 +299,7 @@ public class GameManager : MonoBehaviour {
                 if(length < 10f)
                 {
                     length   += Time.deltaTime * roadSpeed;
-                    currentRoad.transform.transform.localScale = new Vector3(length, 1, 1);
+                    currentRoad.localScale = new Vector3(length, 1, 1);
                     roadAudio.pitch += Time.deltaTime * roadPitchRatio;
                 }
             }
@@ -417,8 +417,8 @@ public class GameManager : MonoBehaviour {
         }
         
         targetPillar.SetActive(true);
-        targetPillar.transform.FindChild("Score Canvas").transform.eulerAngles = new Vector3(0, value*4,0);
-        targetPillar.transform.FindChild("Collider").transform.eulerAngles = new Vector3(0, value*4,0);
+        targetPillar.transform.FindChild("Score Canvas").eulerAngles = new Vector3(0, value*4,0);
+        targetPillar.transform.FindChild("Collider").eulerAngles = new Vector3(0, value*4,0);
     }
 
     bool GetMovingPillar() 
@@ -470,13 +470,12 @@ public class GameManager : MonoBehaviour {
         // The strategy and previous distance passed here are not used by distance.
         float newDistance = distance(distanceStrategy,prevDistance);
 
-        bool newDirection = changeDirection;
-        prevDirection = newDirection;
+        prevDirection = changeDirection;
 
         prevDistance = newDistance;
 
         calculatedPillars++;
-        if(newDirection)
+        if(changeDirection)
         {
             return new Vector3(position.x + newDistance, 0, position.z);
         }
@@ -824,7 +823,7 @@ public class GameManager : MonoBehaviour {
             nextposition.y = 2.5146f;
             player.transform.position = nextposition;
             
-            player.transform.rotation = currentPillar.transform.parent.transform.rotation;
+            player.transform.rotation = currentPillar.transform.parent.rotation;
 
             Gameoverui.SetActive (false);
             isGameOver = false;

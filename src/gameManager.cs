@@ -267,7 +267,7 @@ public class gameManager : MonoBehaviour
 
         // Fraction of the previous turn's peak: 150 against 300 gives 0.5.
         // Empty on the first turn, when there is no peak yet.
-        bar.fillAmount = prevTurnHighestPoint > 0 ? ( (float)hight / (float)prevTurnHighestPoint) : 0;
+        bar.fillAmount = prevTurnHighestPoint > 0 ? ((float)hight / prevTurnHighestPoint) : 0;
 
         // Pins the indicator to the fill edge by anchoring both ends at the fill fraction and
         // zeroing its offset.
